@@ -56,7 +56,7 @@ public class GameManagerScript : MonoBehaviour
                     flag = false;
                     break;
                 }
-                Debug.Log(spawnPointList[i].name + " " + !spawnPointList[i].IsEmpty().ToString());
+                Debug.Log(spawnPointList[i].name + " " + (!spawnPointList[i].IsEmpty()).ToString());
             }
             return flag;
         }
