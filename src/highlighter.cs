@@ -10,12 +10,14 @@ public class highlighter : MonoBehaviour
     void Start()
     {
         tmp = Highlighter.color;
-        // tmp is a copy, so its alpha is never written back to the renderer.
         tmp.a = 0;
+        Highlighter.color = tmp;
     }
 
     // Update is called once per frame
     void Update()
     {
+        tmp.a = Vector2.Distance(PlayerObject.transform.position, transform.position) < radius ? 1 : 0;
+        Highlighter.color = tmp;
     }
 }
