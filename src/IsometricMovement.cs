@@ -96,6 +96,7 @@ public class IsometricMovement : MonoBehaviour
         else
         {
             input = Vector2.zero;
+            anim.SetFloat("Speed", 0f);
         }
     }
 

@@ -201,6 +201,8 @@ public class GameTests
         Assert.Equal(speed * movement.inputMultiplier.y, body.velocity.y, 3);
         Assert.True(sprite.flipX && animator.GetBool("Up") && !animator.GetBool("IsHolding"));
         Assert.Equal(1, animator.GetFloat("Speed"), 3);
+        PickUpModel();
+        Assert.Equal(0, animator.GetFloat("Speed"));
         Hand.interactID = 2;
         Move(-1, -1);
         Assert.False(sprite.flipX || animator.GetBool("Up") || !animator.GetBool("IsHolding"));
