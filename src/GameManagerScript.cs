@@ -38,6 +38,7 @@ public class GameManagerScript : MonoBehaviour
     CameraScript cScript;
     AudioSource aSource;
     bool condition;
+    IEnumerator handRoutine;
     /// <summary>
     /// True only when every SpawnPoint in the scene has no child under its spawn transform; with no
     /// spawn points at all it is true.
@@ -255,7 +256,10 @@ public class GameManagerScript : MonoBehaviour
     /// </summary>
     public void SetHandText(string itemName, Sprite img)
     {
-        StartCoroutine(DisplayHandName(itemName));
+        if (handRoutine != null)
+            StopCoroutine(handRoutine);
+        handRoutine = DisplayHandName(itemName);
+        StartCoroutine(handRoutine);
         handImage.sprite= img;
         if(itemName== "")
             handImage.transform.gameObject.SetActive(false);

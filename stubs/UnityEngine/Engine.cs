@@ -66,7 +66,7 @@ namespace UnityEngine
             {
                 if (!r.owner || !r.owner.gameObject.activeInHierarchy)
                     routines.Remove(r);
-                else if (frame > r.frame && time >= r.wake - 1e-6 && !Advance(r))
+                else if (routines.Contains(r) && frame > r.frame && time >= r.wake - 1e-6 && !Advance(r))
                     routines.Remove(r);
             }
             foreach (var go in doomed)
@@ -111,6 +111,11 @@ namespace UnityEngine
             var r = new Routine { owner = owner, body = body };
             if (Advance(r))
                 routines.Add(r);
+        }
+
+        internal static void StopCoroutine(IEnumerator body)
+        {
+            routines.RemoveAll(r => r.body == body);
         }
 
         static bool Advance(Routine r)

@@ -161,6 +161,11 @@ namespace UnityEngine
         {
             Engine.StartCoroutine(this, routine);
         }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Engine.StopCoroutine(routine);
+        }
     }
 
     public class ScriptableObject : Object
