@@ -234,8 +234,7 @@ public class GameManagerScript : MonoBehaviour
         player.position = newPos;
 
         // Integer division pairs doorways to rooms: indices 4 and 5 both give room 2.
-        float tmp = index / 2;
-        cScript.targetPos = rooms[(int)tmp].transform.position;
+        cScript.targetPos = rooms[index / 2].transform.position;
 
     }
     IEnumerator DisplayHandName(string itemName)
