@@ -20,7 +20,7 @@ public class Interactable : MonoBehaviour
 
     private void Start()
     {
-        aSource = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+        aSource = gameObject.AddComponent<AudioSource>();
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class IsometricMovement : MonoBehaviour
         anim = GetComponent<Animator>();
         sr = GetComponent<SpriteRenderer>();
         interact = GetComponent<Interaction>();
-        lastParticlePos = (Vector2)transform.position;
+        lastParticlePos = transform.position;
     }
 
     // Update is called once per frame
@@ -51,7 +51,7 @@ public class IsometricMovement : MonoBehaviour
         if (particleMove.magnitude > particlePerDistance)
         {
             walkPS.Play();
-            lastParticlePos = (Vector2)transform.position;
+            lastParticlePos = transform.position;
         }
     }
 
