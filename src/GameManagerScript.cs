@@ -37,7 +37,7 @@ public class GameManagerScript : MonoBehaviour
     Transform player;
     CameraScript cScript;
     AudioSource aSource;
-    bool condition;
+    bool won;
     IEnumerator handRoutine;
     /// <summary>
     /// True only when every SpawnPoint in the scene has no child under its spawn transform; with no
@@ -49,17 +49,17 @@ public class GameManagerScript : MonoBehaviour
         {
             var spawnPointList = FindObjectsOfType<SpawnPoint>();
             int c = spawnPointList.Length;
-            bool flag = true;
+            bool allEmpty = true;
             for (int i = 0; i < c; i++)
             {
                 if (!spawnPointList[i].IsEmpty())
                 {
-                    flag = false;
+                    allEmpty = false;
                     break;
                 }
                 Debug.Log(spawnPointList[i].name + " " + (!spawnPointList[i].IsEmpty()).ToString());
             }
-            return flag;
+            return allEmpty;
         }
     }
 
@@ -199,7 +199,7 @@ public class GameManagerScript : MonoBehaviour
     {
         // The result is read only after the video, from which spawn points are still holding
         // items.
-        condition = success;
+        won = success;
         gameOverVideo.targetCameraAlpha = 0f;
         vp.transform.gameObject.SetActive(false);
         endingImage.GetComponent<Image>().color = Color.white;
@@ -212,7 +212,7 @@ public class GameManagerScript : MonoBehaviour
         aSource.loop = true;
         aSource.Play();
         gameplayOBJ.SetActive(false);
-        if (condition)
+        if (won)
         {
             StartCoroutine(DisplayText(winString, endText));
         }

@@ -33,7 +33,7 @@ public class Interaction : MonoBehaviour
         yield return new WaitForSecondsRealtime(seconds);
         GameObject tempGO;
         // interactID is overwritten with the ID now in hand.
-        bool situation= nearestInteractable.GetComponent<Interactable>().Interact(interactID, out interactID, out tempGO, wroungSound);
+        bool delivered= nearestInteractable.GetComponent<Interactable>().Interact(interactID, out interactID, out tempGO, wroungSound);
         if (tempGO)
         {
             // A pick-up adds the item model under the hand; a correct drop destroys all hand
@@ -41,7 +41,7 @@ public class Interaction : MonoBehaviour
             Instantiate(tempGO, handTransform.position, Quaternion.identity, handTransform);
             aSource.PlayOneShot(interactAClip);
         }
-        else if (situation)
+        else if (delivered)
         {
             foreach (Transform child in handTransform.transform)
             {
